@@ -204,9 +204,9 @@ public class PlayerController : MonoBehaviour
         if (_currentDamagedPieceIndex >= 0)
             _tower.DestroyPiece(_currentDamagedPieceIndex);
 
+        yield return null;
         while (wizard.IsStateActive(Wizard.State.Hurt) || wizard.IsStateActive(Wizard.State.Dying))
             yield return null;
-        yield return null;
 
         // Summon Animation
         if (IsSummoning())
