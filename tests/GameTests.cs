@@ -199,7 +199,7 @@ public class GameTests
     [Fact]
     public void AKnockedOffPieceLetsTheStackFallIntoItsPlaceAndTheLastPieceKillsTheWizard()
     {
-        GameObject prefab = Level0Prefab().PlayerTowerPrefabs[0];
+        GameObject prefab = LevelPrefab().PlayerTowerPrefabs[0];
         Tower tower = UnityEngine.Object.Instantiate(prefab).GetComponent<Tower>();
         tower.Init(3, _players[0].WizardPrefabs);
         Press();
@@ -260,7 +260,7 @@ public class GameTests
 
     private LevelBase Level => Child(_game.transform)?.GetComponent<LevelBase>();
 
-    private LevelBase Level0Prefab()
+    private LevelBase LevelPrefab()
     {
         return _game.GetComponent<LevelSpawner>().LevelBasePrefabs[0].GetComponent<LevelBase>();
     }
