@@ -23,8 +23,9 @@ public static class SceneBuilder
         GameObject marker = Animated<SummonMarker>("Marker", prefabs, "Idle", "Ignighted").gameObject;
 
         Tower tower = Prefab<Tower>("Tower", prefabs);
-        tower.PlayerTowerPiecePrefabs = new[] { Animated<TowerPiece>("Piece", prefabs, "Idle", "Dying>Dead", "Dead", "Falling>Idle").gameObject };
-        tower.PlayerTowerTopPiecePrefabs = new[] { Animated<TowerPiece>("TopPiece", prefabs, "Idle", "Dying>Dead", "Dead", "Falling>Idle").gameObject };
+        string[] pieceStates = { "Idle", "Dying>Dead", "Dead", "Falling>Idle" };
+        tower.PlayerTowerPiecePrefabs = new[] { Animated<TowerPiece>("Piece", prefabs, pieceStates).gameObject };
+        tower.PlayerTowerTopPiecePrefabs = new[] { Animated<TowerPiece>("TopPiece", prefabs, pieceStates).gameObject };
 
         SummonArea summonArea = Prefab<SummonArea>("SummonArea", prefabs);
         summonArea.MarkerPrefabs = new[] { marker };

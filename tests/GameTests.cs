@@ -62,7 +62,7 @@ public class GameTests
             Assert.Same(_players[1 - player], _players[player].CurrentTarget);
         }
         Assert.NotNull(Child(Level.TimerPosition).GetComponent<CountdownTimer>());
-        Assert.False(_gamePlay.WinPlayer[0].activeSelf || _gamePlay.WinPlayer[1].activeSelf || _gamePlay.WinDraw.activeSelf);
+        Assert.False(ResultShown);
     }
 
     [Fact]
@@ -183,7 +183,7 @@ public class GameTests
             Assert.Equal(6, Pieces(player));
             Assert.Equal(0, Lit(player));
         }
-        Assert.False(_gamePlay.WinPlayer[0].activeSelf || _gamePlay.WinPlayer[1].activeSelf);
+        Assert.False(ResultShown);
     }
 
     [Fact]
@@ -257,6 +257,8 @@ public class GameTests
         Assert.Null(manager.GetState());
         Assert.False(manager.IsStateActive(1));
     }
+
+    private bool ResultShown => _gamePlay.WinPlayer[0].activeSelf || _gamePlay.WinPlayer[1].activeSelf || _gamePlay.WinDraw.activeSelf;
 
     private LevelBase Level => Child(_game.transform)?.GetComponent<LevelBase>();
 
@@ -339,7 +341,7 @@ public class GameTests
         RunUntil(() => TimerTime() < 0.5f);
         Press(keys);
         RunUntil(() => TimerTime() > 0.5f);
-        RunUntil(() => TimerTime() < 0.5f || _gamePlay.WinDraw.activeSelf || _gamePlay.WinPlayer[0].activeSelf || _gamePlay.WinPlayer[1].activeSelf);
+        RunUntil(() => TimerTime() < 0.5f || ResultShown);
     }
 
     /// <summary>
