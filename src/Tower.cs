@@ -47,8 +47,9 @@ public class Tower : MonoBehaviour
             // and moving a piece carries everything above it.
             pTransform = towerPiece.transform;
             y = towerPiece.height;
-            // Each level sits 0.01 deeper in z so the pieces sort consistently.
-            zValue += 0.01f;
+            // Like y, z is relative to the lower piece: each level sits 0.01 deeper in z so the
+            // pieces sort consistently.
+            zValue = 0.01f;
         }
 
         int towerTopPieceIndex = Random.Range(0, PlayerTowerTopPiecePrefabs.Length);
@@ -57,7 +58,7 @@ public class Tower : MonoBehaviour
         towerTopPiece.transform.localPosition = new Vector3(Random.Range(-TowerPieceXVariance, TowerPieceXVariance), y, zValue);
         pTransform = towerTopPiece.transform;
         y = towerTopPiece.height;
-        zValue += 0.01f;
+        zValue = 0.01f;
         _towerPieces.Add(towerTopPiece);
 
         int wizardPrefabIndex = Random.Range(0, wizardPrefabs.Length);

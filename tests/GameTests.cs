@@ -55,6 +55,7 @@ public class GameTests
             {
                 node = Child(node);
                 Assert.NotNull(node.GetComponent<TowerPiece>());
+                Assert.Equal(piece == 0 ? 0 : 0.01f, node.localPosition.z, 4);
             }
             Assert.Same(Tower(player).GetWizard(), Child(node).GetComponent<Wizard>());
             Assert.Equal(3, Below<SummonMarker>(Area(player).transform).Count);
